@@ -626,7 +626,7 @@ public class Main_Script : MonoBehaviour {
 		GetComponent<EnemySpawn_Script>().resetEnemySpawn();
 		
 		// Destroys all text currently on the screen, if it exists.
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < 5; i++) {
 			if (text3D[i] != null) {
 				Destroy(text3D[i]);
 			}
