@@ -64,8 +64,9 @@ public abstract class Play {
 		return GameObject.FindGameObjectsWithTag("Enemy");
 	}
 
-	protected static GameObject Place(GameObject prefab, float x, float z, float turn = 0) {
-		return (GameObject)Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.LookRotation(new Vector3(Mathf.Sin(turn * Mathf.PI / 180), 0, Mathf.Cos(turn * Mathf.PI / 180))));
+	// A clone of the prefab on the ground, facing +z, as a spawn or a drop places it.
+	protected static GameObject Place(GameObject prefab, float x, float z) {
+		return (GameObject)Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.identity);
 	}
 
 	// A shot as a shooter fires it, flying along +z from z.
