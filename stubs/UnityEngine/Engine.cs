@@ -3,7 +3,6 @@
 // GUI drew in the last one.
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine {
@@ -116,7 +115,7 @@ namespace UnityEngine {
 		// The nearest live Collider that the ray enters within maxDistance.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
-			foreach (Collider box in Scene.Live().Select(o => o.GetComponent<Collider>()).Where(c => c != null)) {
+			foreach (Collider box in Scene.LiveColliders()) {
 				float enter = Enter(ray, box);
 				if (enter > 0 && enter <= maxDistance) {
 					maxDistance = enter;

@@ -20,6 +20,10 @@ namespace UnityEngine {
 			return objects.Where(o => o.activeInHierarchy);
 		}
 
+		internal static IEnumerable<Collider> LiveColliders() {
+			return Live().Select(o => o.GetComponent<Collider>()).Where(c => c != null);
+		}
+
 		// Empties the scene, so a new run starts clean.
 		public static void Clear() {
 			objects.Clear();
@@ -44,16 +48,16 @@ namespace UnityEngine {
 				behaviour.started = true;
 				Send(behaviour, "Start");
 			}
-			foreach (string message in new[] { "Update", "LateUpdate" }) {
+			void SendToStarted(string message) {
 				foreach (MonoBehaviour behaviour in behaviours.Where(b => b.started && b.gameObject.activeInHierarchy)) {
 					Send(behaviour, message);
 				}
 			}
+			SendToStarted("Update");
+			SendToStarted("LateUpdate");
 			SendTriggerEnters();
 			GUI.drawn.Clear();
-			foreach (MonoBehaviour behaviour in behaviours.Where(b => b.started && b.gameObject.activeInHierarchy)) {
-				Send(behaviour, "OnGUI");
-			}
+			SendToStarted("OnGUI");
 			foreach (GameObject gone in destroyed.ToList()) {
 				gone.transform.parent?.children.Remove(gone.transform);
 				Remove(gone);
@@ -74,7 +78,7 @@ namespace UnityEngine {
 
 		// Each pair of live, started objects with Colliders whose boxes begin to overlap this frame.
 		static void SendTriggerEnters() {
-			List<Collider> boxes = Live().Where(o => o.components.OfType<MonoBehaviour>().All(b => b.started)).Select(o => o.GetComponent<Collider>()).Where(c => c != null).ToList();
+			List<Collider> boxes = LiveColliders().Where(c => c.gameObject.components.OfType<MonoBehaviour>().All(b => b.started)).ToList();
 			var overlapping = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < boxes.Count; i++) {
 				for (int j = i + 1; j < boxes.Count; j++) {
