@@ -511,6 +511,8 @@ public class Main_Script : MonoBehaviour {
 			text3D[i] = text3D[i - 1];
 		}
 		text3D[0] = obj;
+		// The message now in slot 4 starts its fade slowly again.
+		alphaMod = 0;
 		// The newest message sits in slot 0 at z -65, and each older slot sits 5 higher. Slot 4
 		// ends up at z -45.
 		for (int i = 0; i < 5; i++) {
@@ -600,6 +602,8 @@ public class Main_Script : MonoBehaviour {
 		gameOverScreen.SetActiveRecursively(false);
 		gameWonScreen.SetActiveRecursively(false);
 		gamePausedScreen.SetActiveRecursively(false);
+		upgradesPlane.active = false;
+		upgradesOn = false;
 		gamePaused = false;
 		// Alpha goes back to 1 so both overlays fade out again when the next round starts.
 		splashScreen.transform.renderer.material.color = new Color(splashScreen.transform.renderer.material.color.r, splashScreen.transform.renderer.material.color.g, splashScreen.transform.renderer.material.color.b, 1);
@@ -622,6 +626,9 @@ public class Main_Script : MonoBehaviour {
 		levelThreshold = 10.0f;
 		points = 0;
 		money = 0;
+		primWeaponUpgradeCost = 40;
+		secndWeaponUpgradeCost = 30;
+		armorUpgradeCost = 30;
 		// Runs after destroyEnemies and after the level has been reset to 1.
 		GetComponent<EnemySpawn_Script>().resetEnemySpawn();
 		

@@ -104,6 +104,11 @@ public class MenuTests : Play {
 		Assert.Contains("GUI at (325, 375, 200, 25): Armor:   Fully Leveled", screen);
 		Assert.Equal(3, Player.primWeaponLevel);
 		Assert.Equal(1000 - 40 - 30 - 30 - 120 - 100 - 100, main.getMoney());
+		Do("click 700 540", "hold P", "wait 1", "release P", "click 500 120", "wait 1", "click 700 540");
+		screen = Show();
+		Assert.Contains("GUI at (325, 225, 150, 25): Primary Weapon:   $40", screen);
+		Assert.Contains("GUI at (325, 300, 150, 25): Secondary Weapon: $30", screen);
+		Assert.Contains("GUI at (325, 375, 150, 25): Armor:            $30", screen);
 	}
 
 	[Fact]
@@ -167,8 +172,9 @@ public class MenuTests : Play {
 		Assert.Contains("Showing: ", Show());
 		Assert.NotNull(Player);
 		main.gameWon();
-		Do("click 300 120", "wait 1");
+		Do("click 700 540", "click 300 120", "wait 1");
 		Assert.Contains("Showing: ", Show());
+		Assert.False(main.upgradesOn);
 		Assert.Null(Player);
 		Assert.True(main.getMenuActive());
 	}
