@@ -549,7 +549,7 @@ public class Main_Script : MonoBehaviour {
 			level++;
 			levelTracker = 0;
 			// The threshold grows by 20% per level: 10, 12, 14.4, 17.28 and so on. levelTracker is
-			// an int compared against a float, so level 3 needs 15 points, since 14 is below 14.4.
+			// an int compared against a float, so level 4 takes 15 more points, since 14 is below 14.4.
 			// Points beyond the threshold are dropped because the tracker goes back to 0, not to
 			// the surplus.
 			levelThreshold *= 1.2f;
